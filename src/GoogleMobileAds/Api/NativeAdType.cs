@@ -1,0 +1,12 @@
+/*
+ * Lists native ad kinds; only custom templates exist here.
+ */
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public enum NativeAdType
+    {
+        CustomTemplate
+    }
+}

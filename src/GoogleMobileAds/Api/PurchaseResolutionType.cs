@@ -1,0 +1,15 @@
+/*
+ * Lists the possible outcomes recorded for a custom in-app purchase.
+ */
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public enum PurchaseResolutionType
+    {
+        Failure,
+        Success,
+        Cancelled,
+        InvalidProduct
+    }
+}
