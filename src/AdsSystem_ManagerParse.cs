@@ -165,6 +165,9 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
   void StartNextLoadPackFromParse(bool? PrevLoadIsOk)
   {
     LoadingNumPackage++;
+    if (LoadingNumPackage == 1) { LoadMetaDataAdsParamFromGS(Ads_Settings.APPNAME); return; }
+    if (LoadingNumPackage == 2) { LoadMetaDataCrossLogoParamFromGS(); return; }
+    if (LoadingNumPackage == 3) { LoadMetaDataCrossGameParamFromGS(); return; }
 
     GetAdsSetting();
     ParseAdsSetting();

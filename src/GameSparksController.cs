@@ -4,8 +4,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using GameSparks.Api.Messages;
-using GameSparks.RT;
 using GameSparks.Core;
 
 

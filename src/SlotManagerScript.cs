@@ -1129,7 +1129,7 @@ public class SlotManagerScript : MonoBehaviour
         bool IsFindScatterOnReel = false;
 
         SlotReel reel = slot.reels[reelIndex - 1];
-        for(int i = 1; i < 4; i ++)
+        for(int i = 2; i < 5; i ++)
         {
             GameObject symbol = reel.symbols[i];
             SlotSymbol slotSymbol = symbol.GetComponent<SlotSymbol>();
@@ -1501,6 +1501,16 @@ public class SlotManagerScript : MonoBehaviour
 
     void CheckStatusSoundButtons()
     {
+        if (isSoundMute)
+        {
+            AnimationHideControl(SoundOffButton);
+            AnimationShowControl(SoundOnButton);
+        }
+        else
+        {
+            AnimationHideControl(SoundOnButton);
+            AnimationShowControl(SoundOffButton);
+        }
     }
 
     public void PlaySoundBackground()
