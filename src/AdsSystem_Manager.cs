@@ -1,7 +1,8 @@
 /*
  * The ad manager singleton on the manager object (with AdsSystem_ManagerParse beside it).
  * InitSystem makes one system per ad network; InitAdsData builds one slot per place from the parsed
- * list, its systems in priority order. A system that fails moves its place on to the next system.
+ * list, its systems in priority order. A system that fails moves its place on to the next system;
+ * an interstitial place gives up for this show once each of its systems has failed.
  * It also relays the cross-game and cross-company banners to the scene's AdsSceneManager through
  * events, and writes the analytics events to the log.
  */
@@ -66,12 +67,25 @@ public class AdsSystem_Manager : MonoBehaviour
         AdsSystemList.Add(AdsSystem);
     }
 
+    // Failures of an interstitial place since its last show: each system is tried once a show
+    Dictionary<AdsCacheTypeAdsRec, int> InterstitialFails = new Dictionary<AdsCacheTypeAdsRec, int>();
+
     // The failed system passes the place it was showing for
     void OnAdsSystemFailed(string TypeName)
     {
         AdsCacheTypeAdsRec rec = FindAdsCache(TypeName);
         if (rec != null)
         {
+            if (!rec.IsTopBanner)
+            {
+                int fails;
+                InterstitialFails.TryGetValue(rec, out fails);
+                InterstitialFails[rec] = ++fails;
+                if (fails >= rec.AdsList.Count)
+                {
+                    return;
+                }
+            }
             rec.ShowNextAds();
         }
     }
@@ -142,6 +156,7 @@ public class AdsSystem_Manager : MonoBehaviour
         AdsCacheTypeAdsRec rec = FindAdsCache(PlaceToString(Place));
         if (rec != null)
         {
+            InterstitialFails[rec] = 0;
             rec.ShowAds();
         }
     }

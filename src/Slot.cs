@@ -156,9 +156,14 @@ public class Slot : MonoBehaviour
             }
         }
         reel.symbols.Clear();
+        bool scatterInView = false; // a reel shows at most one scatter: the game counts 3 to 5
         for (int row = 0; row < RowCount; row++)
         {
-            int setIndex = DrawSet();
+            int setIndex = DrawSet(scatterInView);
+            if (row >= FirstRowInView && row <= LastRowInView && symbolSets[setIndex].typeofSet == SetsType.scatter)
+            {
+                scatterInView = true;
+            }
             GameObject prefab = symbolSets[setIndex].symbolPrefab;
             GameObject symbol = Instantiate(prefab) as GameObject;
             symbol.name = prefab.name;
@@ -169,23 +174,28 @@ public class Slot : MonoBehaviour
         }
     }
 
-    int DrawSet()
+    int DrawSet(bool noScatter)
     {
         int total = 0;
         foreach (SetsWrapper set in symbolSets)
         {
-            total += Math.Max(set.frequency, 0);
+            total += Weight(set, noScatter);
         }
         int pick = UnityEngine.Random.Range(0, total);
         for (int s = 0; s < symbolSets.Count; s++)
         {
-            pick -= Math.Max(symbolSets[s].frequency, 0);
+            pick -= Weight(symbolSets[s], noScatter);
             if (pick < 0)
             {
                 return s;
             }
         }
         return symbolSets.Count - 1;
+    }
+
+    static int Weight(SetsWrapper set, bool noScatter)
+    {
+        return (noScatter && set.typeofSet == SetsType.scatter) ? 0 : Math.Max(set.frequency, 0);
     }
 
     // All reels landed: compute, announce and start the display of the wins.

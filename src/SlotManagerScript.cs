@@ -505,7 +505,7 @@ public class SlotManagerScript : MonoBehaviour
     {
         if (slot.refs.credits.totalBet() > Credits)
         {
-            for (int c = 1; c < slot.refs.credits.betPerLine; c++)
+            for (int c = slot.refs.credits.betPerLine; c > 1; c--)
             {
                 slot.refs.credits.decBetPerLine();
                 if (slot.refs.credits.totalBet() <= Credits)

@@ -23,8 +23,8 @@ public abstract class GameTest : IDisposable
         {
             Environment.SetEnvironmentVariable(name, null);
         }
+        Environment.SetEnvironmentVariable("RANDOM_SEED", "7");
         Offline();
-        UnityEngine.Random.InitState(7);
     }
 
     public void Dispose()
