@@ -214,7 +214,7 @@ public class CrossGameBanner : MonoBehaviour
 
     /// <summary>
     /// Checked after the current frame has been shown. Without playback it is true once the index
-    /// reaches TotalQtyFrames - 1; with playback it is true only after the backward pass has
+    /// has moved past the last frame; with playback it is true only after the backward pass has
     /// brought the index down to 0.
     /// </summary>
     bool IsLastAnimImage()
@@ -222,7 +222,7 @@ public class CrossGameBanner : MonoBehaviour
         bool Result = false;
         if (!BannerAdsFileRec.ShowedStoreFileRec.AnimNeedPlayBack)
         {
-            if (AnimationFrameIndex >= BannerAdsFileRec.ShowedStoreFileRec.TotalQtyFrames - 1)
+            if (AnimationFrameIndex >= BannerAdsFileRec.ShowedStoreFileRec.TotalQtyFrames)
             {
                 Result = true;
             }

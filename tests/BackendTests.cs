@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -17,16 +18,16 @@ public class BackendTests : GameTest
         string Recs(string n, string more) => string.Join(",", Names(n).Select(x => $"'{x}':{{'ACTIVE':true,'NetUrl':'http://store.test/{x}'{more}}}"));
         string Pics(string n, string type) => string.Concat(Names(n).Select(x => $"'{type}_{x}_PIC':'http://cdn.test/{x}.png',"));
         Backend("{'properties':{'TORVOTEC_ASIANBEAUTY':{" + prof + "},'CROSSGAME':{"
-            + Recs(games, ",'TotalQtyFrames':3,'VertLineQtyFrames':3,'WidthFrame':4,'DelayTimeBeforeAnim':1,'TimeShowedImage':2,'DeltaTimeBetweenAnim':1")
+            + Recs(games, ",'TotalQtyFrames':3,'VertLineQtyFrames':3,'WidthFrame':4,'DelayTimeBeforeAnim':1,'TimeShowedImage':0.5,'DeltaTimeBetweenAnim':1")
             + "},'CROSSLOGO':{" + Recs(logos, ",'TimeCoefShowBanner':5") + "}},'downloadables':{" + Pics(games, "CROSSGAME") + Pics(logos, "CROSSLOGO")
             + $"'CROSSGAME_{anim}_ANIM':'http://cdn.test/anim.png'}}}}");
     }
 
-    // The web stand-in with the pictures named; the animation has three 4x4 frames one above the other, red, blue, clear.
+    // The web stand-in with the pictures named; the animation has three 4x4 frames one above the other, red, blue, green.
     void Web(params string[] pics)
     {
         var anim = new Texture2D(4, 12);
-        for (int x = 0; x < 4; x++) for (int y = 4; y < 12; y++) anim.SetPixel(x, y, y < 8 ? Color.blue : Color.red);
+        for (int x = 0; x < 4; x++) for (int y = 0; y < 12; y++) anim.SetPixel(x, y, y < 4 ? Color.green : y < 8 ? Color.blue : Color.red);
         Online("none", pics.Select(n => (n + ".png", Png(8, 4))).Append(("anim.png", anim.EncodeToPNG())).ToArray());
     }
 
@@ -61,11 +62,11 @@ public class BackendTests : GameTest
         Assert.Contains("cross-game banner: G5", Boot());
         Assert.True(File.Exists(P("CrossGame_5.png")) && File.Exists(P("CrossGame_5_Anim.png")));
         Assert.True(Find<CrossGameBanner>().AnimationImage.gameObject.activeSelf);
-        Assert.Equal(Color.red, Frame());
-        Run("wait 2");
-        Assert.Equal(Color.blue, Frame());
+        var frames = new HashSet<Color>();
+        for (int i = 0; i < 30; i++, Run("wait 0.1")) frames.Add(Frame());
+        Assert.Equal(new[] { Color.red, Color.blue, Color.green }.ToHashSet(), frames);
 
-        Assert.Contains("cross-game banner: G3", Run("wait 4"));
+        Assert.Contains("cross-game banner: G3", Run("wait 3"));
         Assert.DoesNotContain("GA CrossBanner G4 ShowAds", Log);
         Run("banner");
         Assert.Contains("[url] http://store.test/G3", Log);

@@ -16,10 +16,11 @@ public class SlotTests : GameTest
 
     static Action<int> pending;
 
-    public SlotTests()
+    public override void Dispose()
     {
         Slot.OnReelLand -= pending;
         pending = null;
+        base.Dispose();
     }
 
     static string Start()

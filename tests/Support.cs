@@ -27,7 +27,7 @@ public abstract class GameTest : IDisposable
         Offline();
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         EngineHost.Reset();
         web?.Dispose();
