@@ -43,12 +43,6 @@ public class Slot : MonoBehaviour
         CreateReels();
     }
 
-    void Start()
-    {
-        FindParts();
-        CreateReels();
-    }
-
     void FindParts()
     {
         refs.credits = GetComponent<SlotCredits>();
