@@ -2,7 +2,8 @@
  * The ad manager singleton on the manager object (with AdsSystem_ManagerParse beside it).
  * InitSystem makes one system per ad network; InitAdsData builds one slot per place from the parsed
  * list, its systems in priority order. A system that fails moves its place on to the next system;
- * an interstitial place gives up for this show once each of its systems has failed.
+ * an interstitial place gives up for this show once each of its systems has failed (the exit place
+ * then quits the game).
  * It also relays the cross-game and cross-company banners to the scene's AdsSceneManager through
  * events, and writes the analytics events to the log.
  */
@@ -83,6 +84,9 @@ public class AdsSystem_Manager : MonoBehaviour
                 InterstitialFails[rec] = ++fails;
                 if (fails >= rec.AdsList.Count)
                 {
+                    // No system of the exit place showed an ad: nothing is left to close, so quit
+                    if (IsExitGame && rec.TypeName == PlaceToString(EnumPlaceInterstitial.ExitGame))
+                        Application.Quit();
                     return;
                 }
             }

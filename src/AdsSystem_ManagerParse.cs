@@ -958,12 +958,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
                 {
                     using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
                     {
-                        char[] cs = new char[80];
-                        reader.Read(cs, 0, cs.Length);
-                        foreach (char ch in cs)
-                        {
-                            html += ch;
-                        }
+                        html = reader.ReadToEnd();
                     }
                 }
             }

@@ -70,12 +70,14 @@ public class AdsManagerTests : GameTest
         Assert.True(EngineHost.HasQuit);
         Assert.DoesNotContain("[ad]", s);
 
-        Online("<DEFAULT=EXITGAME:APPLOVIN,CHARTBOOST,STARTAPP>");
+        // The whole settings text is read: EXITGAME lies past its 80th character. APPLOVIN has no fill.
+        Online("<DEFAULT=STARTGAME:APPLOVIN,CHARTBOOST;INTERSTITIAL:CHARTBOOST;EXITGAME:APPLOVIN,CHARTBOOST,STARTAPP;>");
+        Environment.SetEnvironmentVariable("ADS_NO_FILL", "APPLOVIN");
         Boot();
         s = Run("exit");
-        int shown = s.IndexOf("[ad] APPLOVIN interstitial shown"), closed = s.IndexOf("[ad] APPLOVIN interstitial closed");
+        int shown = s.IndexOf("[ad] CHARTBOOST interstitial shown"), closed = s.IndexOf("[ad] CHARTBOOST interstitial closed");
         Assert.True(shown >= 0 && shown < closed && closed < s.IndexOf("[quit]"), s);
-        Assert.Contains("---EXITGAME  current: APPLOVIN", Ads());
+        Assert.Contains("---EXITGAME  current: CHARTBOOST", Ads());
 
         // Android, no network fills: StartApp, the last, has no ad and the game quits.
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
@@ -84,6 +86,15 @@ public class AdsManagerTests : GameTest
         s = Run("exit");
         Assert.True(EngineHost.HasQuit);
         Assert.DoesNotContain("[ad]", s);
+
+        // Off Android, every network of the exit place has no fill: no ad, and the game quits.
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+        Environment.SetEnvironmentVariable("ADS_NO_FILL", "APPLOVIN,CHARTBOOST");
+        File.WriteAllText(Path.Combine(Dir, "settings.txt"), "<DEFAULT=STARTGAME:APPLOVIN;EXITGAME:APPLOVIN,CHARTBOOST;>");
+        Boot();
+        s = Run("exit");
+        Assert.True(EngineHost.HasQuit);
+        Assert.DoesNotContain("interstitial shown", s);
         NoErrors();
     }
 

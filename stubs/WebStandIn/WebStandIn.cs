@@ -2,7 +2,7 @@
  * Stand-in for the ads settings server and the connectivity check, which can't be had here: a tiny
  * HTTP/1.1 server on 127.0.0.1, reached as an HTTP proxy (http_proxy=http://127.0.0.1:<port>), so
  * requests arrive in absolute form ("GET http://host/path HTTP/1.1"). Answers:
- *   host google.com / www.google.com -> a small page with schema.org/WebPage in its first 80 characters
+ *   host google.com / www.google.com -> a small page with schema.org/WebPage in it
  *   the path of Ads_Settings.ADS_SETTINGS_URL -> the text of the settings file named at start
  *   any other path -> the file of that name (last path segment) from the folder named at start, else 404
  * Each answer closes the connection.
