@@ -784,6 +784,11 @@ public class SlotManagerScript : MonoBehaviour
             ManagerSingleton.Instance.IsBackFromGame = true;
         }
 
+        HideCurrentMiniGame();
+        Credits = Credits + LastWin;
+        LastWin = 0;
+        SaveCredits();
+
         Application.LoadLevel("MainMenuScene");
     }
 
@@ -1284,7 +1289,7 @@ public class SlotManagerScript : MonoBehaviour
         slot.refs.credits.linesPlayed = ObscuredPrefs.GetInt("Lines");
         slot.refs.credits.betPerLine = ObscuredPrefs.GetInt("BetPerLine");
         QtySpinBonusGame = ObscuredPrefs.GetInt("QtySpinBonusGame");
-        isSoundMute = false;
+        isSoundMute = ObscuredPrefs.GetBool("isSoundMute");
     }
 
     public void SaveCredits()
@@ -1839,7 +1844,7 @@ public class SlotManagerScript : MonoBehaviour
 
                 FeatureWin = 0;
 
-                if (ManagerSingleton.Instance != null)
+                if (AdsSystem_Manager.Instance != null)
                 {
                     AdsSystem_Manager.Instance.ShowInterstitial(AdsSystem_Manager.EnumPlaceInterstitial.WinFreeGame);
                 }
@@ -2153,7 +2158,7 @@ public class SlotManagerScript : MonoBehaviour
         DestroyObject(BonusGameInstance);
         BonusGameInstance = null;
 
-        if (ManagerSingleton.Instance != null)
+        if (AdsSystem_Manager.Instance != null)
         {
             AdsSystem_Manager.Instance.ShowInterstitial(AdsSystem_Manager.EnumPlaceInterstitial.WinBonusGame);
         }

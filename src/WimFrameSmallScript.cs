@@ -32,7 +32,10 @@ public class WimFrameSmallScript : MonoBehaviour
 	}
 	public void SetFontSize(int FontSize)
 	{
-		var name=ScoreText.GetComponent<TextMesh>();
-		name.fontSize=FontSize;
+		if(ScoreText != null)
+		{
+			var name=ScoreText.GetComponent<TextMesh>();
+			name.fontSize=FontSize;
+		}
 	}
 }

@@ -149,9 +149,12 @@ public class MiniGameTests : GameTest
     public void MenuAndBackKeepsTheCredits()
     {
         Enter();
+        Freq(1);
         Run("spin");
         Run("wait 4");
-        int credits = Game.Credits;
+        // The win not yet paid goes into the credits.
+        Assert.True(Game.LastWin > 0);
+        int credits = Game.Credits + Game.LastWin;
         int ads = Log.Count(l => l.EndsWith("interstitial shown"));
 
         Assert.Contains("=== MainMenuScene", Run("menu"));
@@ -161,6 +164,19 @@ public class MiniGameTests : GameTest
 
         Assert.Contains("CreditsText: " + credits, Lines(Play()));
         Assert.Equal(credits, (int)Game.Credits);
+
+        // One lost at the double-up does not.
+        Freq(1);
+        Run("spin");
+        Run("wait 4");
+        credits = Game.Credits;
+        Run("2x");
+        CardScript[] cards = Game.ShowedMiniGame.GetComponentsInChildren<CardScript>();
+        cards[0].Weight = 8;
+        cards[2].Weight = 3;
+        Run("card 3");
+        Run("menu");
+        Assert.Contains("CreditsText: " + credits, Lines(Play()));
         Clean();
     }
 }
