@@ -429,7 +429,7 @@ public class AdsSystemCrossGame : AdsSystem_Base
         // Заново начинаем просмотр записей (только для CROSS-COMPANY)
         if(TypeCrossSystem == AdsSystem_ManagerParse.EnumTypeFile.CrossCompany)
         {
-            for (int i = 0; i < ShowedCrossGameIndex; i++)
+            for (int i = 0; i <= ShowedCrossGameIndex; i++)
             {
                 if (CrossGameList[i].Name != Ads_Settings.APPNAME) // Запись с именем текущей игры пропускаем
                 {

@@ -37,6 +37,8 @@ public class AdsSystemStartApp : AdsSystem_Base
                 {
                     if (AdsSystem_Manager.Instance.IsExitGame)
                         Application.Quit();
+                    IsFailed = true;
+                    InterstitialFailed();
                 }
             }
         }

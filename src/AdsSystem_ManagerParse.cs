@@ -592,11 +592,20 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
             bf.Binder = new AdsStoreSerializationBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/" + FileName, FileMode.Open);
 
-            if (TypeFile == EnumTypeFile.CrossCompany) AdsStoreCrossCompanyList = (List<AdsStoreFileRec>)bf.Deserialize(file);
-            if (TypeFile == EnumTypeFile.AdsParam) AdsStoreAdsParamList = (List<AdsStoreAdsRec>)bf.Deserialize(file);
-            if (TypeFile == EnumTypeFile.CrossGame) AdsStoreCrossGameList = (List<AdsStoreFileRec>)bf.Deserialize(file);
-
-            file.Close();
+            try
+            {
+                if (TypeFile == EnumTypeFile.CrossCompany) AdsStoreCrossCompanyList = (List<AdsStoreFileRec>)bf.Deserialize(file);
+                if (TypeFile == EnumTypeFile.AdsParam) AdsStoreAdsParamList = (List<AdsStoreAdsRec>)bf.Deserialize(file);
+                if (TypeFile == EnumTypeFile.CrossGame) AdsStoreCrossGameList = (List<AdsStoreFileRec>)bf.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                // a damaged list stays empty; the next sync saves it anew
+            }
+            finally
+            {
+                file.Close();
+            }
         }
     }
 
@@ -797,6 +806,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
                     Elem.Priority = ElemFromParse.Priority;
                     Elem.Place = ElemFromParse.Place;
                     Elem.BlockName = ElemFromParse.BlockName;
+                    NeedSave = true;
                 }
                 Elem.IsSync = true;
             }
@@ -948,6 +958,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
     {
         string html = string.Empty;
         HttpWebRequest req = (HttpWebRequest)WebRequest.Create(resource);
+        req.Timeout = (int)(MaxInitDelayParse * 1000);
 
         try
         {

@@ -254,7 +254,7 @@ public class CrossGameBanner : MonoBehaviour
 
     /// <summary>
     /// Cross-fades the frame image's alpha over Duration seconds. A duration of 0 snaps it at once,
-    /// which the first fade-in uses to start from fully transparent.
+    /// which the first fade-in uses to start from fully transparent and a held frame to show fully.
     /// </summary>
     void AnimationFade(float Duration, float ToValue)
     {
@@ -396,8 +396,8 @@ public class CrossGameBanner : MonoBehaviour
 
     /// <summary>
     /// Holds the current frame for TimeShowedImage seconds. IsFirst restarts at frame 0 and makes
-    /// the image visible, and NeedChangeImage shows the next frame, which is frame 0 when both
-    /// flags are set.
+    /// the image visible, and NeedChangeImage shows the next frame at full alpha, which is frame 0
+    /// when both flags are set.
     /// </summary>
     void SetDurationShowedImage(bool IsFirst, bool NeedChangeImage)
     {
@@ -411,6 +411,7 @@ public class CrossGameBanner : MonoBehaviour
         if (NeedChangeImage)
         {
             ShowNextAnimFrame();
+            AnimationFade(0.0f, 1.0f);
         }
 
         AnimationTimer = 0.0f;

@@ -125,6 +125,12 @@ public class AdsManagerTests : GameTest
         Assert.Equal(0, Shown("APPLOVIN") + Shown("CHARTBOOST"));
         Assert.Equal(1, Shown("STARTAPP"));
         Assert.Contains("StartApp interstitial", s);
+
+        // StartApp without an ad hands the place on too.
+        Online("<DEFAULT=STARTGAME:STARTAPP,CHARTBOOST;>");
+        Environment.SetEnvironmentVariable("ADS_NO_FILL", "STARTAPP");
+        Boot();
+        Assert.Equal(1, Shown("CHARTBOOST"));
         NoErrors();
     }
 
@@ -156,6 +162,13 @@ public class AdsManagerTests : GameTest
         Offline();
         Assert.Contains("cross-company logo: L1", Boot());
         Assert.Contains("L1 Id=0 IsNeedLoadPic=0 IsLoadedPic=2", Ads());
+
+        // A damaged list is read as empty and closed, and the start goes on.
+        File.WriteAllText(Path.Combine(dir, "data_company.dat"), "damaged");
+        string s = Boot();
+        Assert.Contains("=== MainMenuScene", s);
+        Assert.DoesNotContain("cross-company logo", s);
+        File.Open(Path.Combine(dir, "data_company.dat"), FileMode.Open).Close();
         NoErrors();
     }
 

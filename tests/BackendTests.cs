@@ -62,9 +62,19 @@ public class BackendTests : GameTest
         Assert.Contains("cross-game banner: G5", Boot());
         Assert.True(File.Exists(P("CrossGame_5.png")) && File.Exists(P("CrossGame_5_Anim.png")));
         Assert.True(Find<CrossGameBanner>().AnimationImage.gameObject.activeSelf);
+        // The last frame fades out, with no fade-in: the next pass shows its frames fully again.
+        var banner = Find<CrossGameBanner>();
+        banner.BannerAdsFileRec.ShowedStoreFileRec.DurationFadeAfterShow = 0.2f;
         var frames = new HashSet<Color>();
-        for (int i = 0; i < 30; i++, Run("wait 0.1")) frames.Add(Frame());
+        bool faded = false, back = false;
+        for (int i = 0; i < 30; i++, Run("wait 0.1"))
+        {
+            frames.Add(Frame());
+            faded |= banner.AnimationImage.color.a == 0;
+            back |= faded && banner.AnimationImage.gameObject.activeSelf && banner.AnimationImage.color.a == 1;
+        }
         Assert.Equal(new[] { Color.red, Color.blue, Color.green }.ToHashSet(), frames);
+        Assert.True(back);
 
         Assert.Contains("cross-game banner: G3", Run("wait 3"));
         Assert.DoesNotContain("GA CrossBanner G4 ShowAds", Log);
