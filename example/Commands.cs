@@ -1,4 +1,4 @@
-// The start's commands (shared/JOBS.md): each turns into the click or key a player would give,
+// The start's commands: each turns into the click or key a player would give,
 // runs the frames that follow and returns the screen.
 using System;
 using System.Collections.Generic;

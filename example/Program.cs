@@ -1,4 +1,4 @@
-// The start: loads the first scene, then reads commands one a line (shared/JOBS.md) and prints the
+// The start: loads the first scene, then reads commands one a line and prints the
 // screen after each. Ends at `quit`, at the end of input, or when the game quits.
 using System;
 using UnityEngine;

@@ -1,5 +1,5 @@
 // The mini games and screens around the reels: pay table, double-up, free-games end frame,
-// sound buttons, menu and back (shared/JOBS.md 6, 7, 8's end frame, 10, 11).
+// sound buttons, menu and back.
 using System.Linq;
 using UnityEngine;
 using Xunit;
