@@ -80,15 +80,15 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
     // фаза после проверки старта загрузки при старте
     if (ParseState == EnumParseState.StartLoadFile)
     {
-      bool BoolPirFileParsNoDone = true;
+      bool AllFilesLoaded = true;
       foreach (AdsStoreFileRec rec in AdsStoreCrossCompanyList)
       {
         if ((rec.IsNeedLoadPic && rec.IsLoadedPic != 2) || (rec.IsNeedLoadAnim && rec.IsLoadedAnim != 2) )
         {
-          BoolPirFileParsNoDone = false;
+          AllFilesLoaded = false;
         }
       }
-      if (BoolPirFileParsNoDone)
+      if (AllFilesLoaded)
       {
         ParseState = EnumParseState.EndLoadFile;
       }
@@ -216,10 +216,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
 
   bool ParsingStatusValue(GSData Property)
   {
-      bool NeedShowBanners = true;
-      string fieldName = string.Empty;
-
-      fieldName = "_INTERSTITIAL_CIRCLEMODE";
+      string fieldName = "_INTERSTITIAL_CIRCLEMODE";
       if (Property.ContainsKey(fieldName))
       {
           InterstitialCircleMode = GetPropertyIntNvl2(Property, fieldName, 0);
@@ -258,8 +255,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
       fieldName = "_ACTIVE";
       if (Property.ContainsKey(fieldName))
       {
-          bool? Val = Property.GetBoolean(fieldName);
-          return Val.GetValueOrDefault() == NeedShowBanners && Val.HasValue;
+          return Property.GetBoolean(fieldName) == true;
       }
       else
       {
@@ -306,8 +302,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
     // чтение параметра простого
     string GetPropertyString(GSData Property, string PropertyName)
     {
-        string strResult = Property.GetString(PropertyName);
-        return strResult;
+        return Property.GetString(PropertyName);
     }
     
     bool GetPropertyBool(GSData Property, string PropertyName)
@@ -320,11 +315,11 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
     float GetPropertyFloat(GSData Property, string PropertyName)
     {
         string NumberStr = Property.GetString(PropertyName);
-        float NumberInt = 0;
+        float Number = 0;
 
-        if (float.TryParse(NumberStr, out NumberInt))
+        if (float.TryParse(NumberStr, out Number))
         {
-            return NumberInt;
+            return Number;
         }
         else
         {
@@ -334,32 +329,29 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
 
     int GetPropertyIntNvl2(GSData Property, string PropertyName, int DefValue)
     {
-        float? IntFiledFloat;
-        long? IntField = Property.GetNumber(PropertyName);
-        IntFiledFloat = IntField.HasValue ? (float)IntField.Value : (float?)null;
+        float? NumberField = Property.GetNumber(PropertyName);
 
-        if (!IntFiledFloat.HasValue || (IntFiledFloat.GetValueOrDefault() == 0 && IntFiledFloat.HasValue))
+        if (!NumberField.HasValue || NumberField == 0)
         {
             return DefValue;
         }
-        return (int)IntFiledFloat.Value;
+        return (int)NumberField.Value;
     }
 
     void CreateStoreFileListElement(GSData gsData, List<AdsStoreFileRec> StoreFileList, int IndexFile, string KeyValue, string PicUrl, string AnimUrl)
     {
         if (GetPropertyBool(gsData, "ACTIVE"))
         {
-            int idx = IndexFile;
             AdsStoreFileRec rec = new AdsStoreFileRec();
 
-            rec.Id = idx;
+            rec.Id = IndexFile;
             if (StoreFileList == AdsStoreCrossGameListParse)
             {
-                rec.Priority = 1000 - idx;
+                rec.Priority = 1000 - IndexFile;
             }
             else
             {
-                rec.Priority = idx;
+                rec.Priority = IndexFile;
             }
 
             rec.Name = KeyValue;
@@ -386,13 +378,13 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
 
     private void LoadMetaDataFileCrossLogoParamFromGS(GSData Property, List<AdsStoreFileRec> StoreFileList, string TypeFileList, int IndexFile)
     {
-        int icntElement = 0;
+        int ElementIndex = 0;
         // циклическая обработка если возможно асинхронно (может и не получатся из-за кучи асинхронных ассетов)
         if (IndexFile < Property.BaseData.Count)
         {
             foreach (KeyValuePair<string, object> item in Property.BaseData)
             {
-                if (icntElement == IndexFile)
+                if (ElementIndex == IndexFile)
                 {
                     // перебор всех архивов проверяем если GSData значит это точка входа сформированная в GS
                     if (item.Value.GetType() == typeof(GSData))
@@ -448,7 +440,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
                         break;
                     }
                 }
-                icntElement++;
+                ElementIndex++;
             }
         }
         else
@@ -524,8 +516,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
 
         if (IsAnyNeedLoadFile)
         {
-            bool IsInternetConnected = CheckInternetConnection();
-            if (IsInternetConnected)
+            if (CheckInternetConnection())
                 LoadImagesFromParse();
             else
                 ParseCompleted();
@@ -646,19 +637,19 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
     private void SyncAdsFileStoreWithParse(EnumTypeFile TypeFile)
     {
         bool NeedSave = false;
-        List<AdsStoreFileRec> AdsStoreCrossCompanyListParse;
-        List<AdsStoreFileRec> AdsStoreCrossCompanyList;
+        List<AdsStoreFileRec> ParseList;
+        List<AdsStoreFileRec> StoreList;
 
         if (TypeFile == EnumTypeFile.CrossCompany)
         {
-            AdsStoreCrossCompanyListParse = this.AdsStoreCrossCompanyListParse;
-            AdsStoreCrossCompanyList = this.AdsStoreCrossCompanyList;
+            ParseList = AdsStoreCrossCompanyListParse;
+            StoreList = AdsStoreCrossCompanyList;
 
         }
         else if (TypeFile == EnumTypeFile.CrossGame)
         {
-            AdsStoreCrossCompanyListParse = this.AdsStoreCrossGameListParse;
-            AdsStoreCrossCompanyList = this.AdsStoreCrossGameList;
+            ParseList = AdsStoreCrossGameListParse;
+            StoreList = AdsStoreCrossGameList;
         }
         else
         {
@@ -666,21 +657,21 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
         }
 
         // сбрасываем метки синхронизация и метки загружать
-        foreach (AdsStoreFileRec rec in AdsStoreCrossCompanyList)
+        foreach (AdsStoreFileRec rec in StoreList)
         {
             rec.IsSync = false;
             rec.IsNeedLoadPic = false;
             rec.IsNeedLoadAnim = false;
         }
 
-        for (int i = 0; i < AdsStoreCrossCompanyListParse.Count; i++)
+        for (int i = 0; i < ParseList.Count; i++)
         {
             AdsStoreFileRec Elem = null;
-            AdsStoreFileRec ElemFromParse = AdsStoreCrossCompanyListParse[i];
+            AdsStoreFileRec ElemFromParse = ParseList[i];
 
-            if (i < AdsStoreCrossCompanyList.Count)
+            if (i < StoreList.Count)
             {
-                Elem = AdsStoreCrossCompanyList[i];
+                Elem = StoreList[i];
 
                 // синхронизация файлов
                 if (Elem.Priority != ElemFromParse.Priority) { Elem.Priority = ElemFromParse.Priority; NeedSave = true; }
@@ -741,21 +732,21 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
                 ElemFromParse.IsLoadedAnim = 0;
 
                 if (ElemFromParse.AnimationUrl == null || ElemFromParse.AnimationUrl == String.Empty) ElemFromParse.IsNeedLoadAnim = false;
-                AdsStoreCrossCompanyList.Add(ElemFromParse);
+                StoreList.Add(ElemFromParse);
                 NeedSave = true;
             }
         }
 
-        for (int i = AdsStoreCrossCompanyList.Count - 1; i >= 0; i--)
+        for (int i = StoreList.Count - 1; i >= 0; i--)
         {
-            AdsStoreFileRec Elem = AdsStoreCrossCompanyList[i];
+            AdsStoreFileRec Elem = StoreList[i];
             if (!Elem.IsSync)
             {
                 string FileName = GetDestFileName(TypeFile, Elem.Id);
                 if (System.IO.File.Exists(FileName)) System.IO.File.Delete(FileName);
                 FileName = GetDestAnimFileName(TypeFile, Elem.Id);
                 if (System.IO.File.Exists(FileName)) System.IO.File.Delete(FileName);
-                AdsStoreCrossCompanyList.RemoveAt(i);
+                StoreList.RemoveAt(i);
                 NeedSave = true;
             }
         }
@@ -883,13 +874,11 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
         // Start a download of the given URL
         if (IsAnimation)
         {
-            FileRec.IsLoadedAnim = 1;  // Upload is now in progress...
+            FileRec.IsLoadedAnim = 1;  // Download is now in progress...
         } else
         {
-            FileRec.IsLoadedPic = 1;  // Upload is now in progress...
+            FileRec.IsLoadedPic = 1;  // Download is now in progress...
         }
-        string storeFileName = DestFileName;
-
         Texture2D texture = new Texture2D(2, 2);
         
         WWW tw = new WWW(SourceUrl);
@@ -905,7 +894,7 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
         if (!hasError)
         {
             byte[] bytes = texture.EncodeToPNG();
-            System.IO.File.WriteAllBytes(storeFileName, bytes);
+            System.IO.File.WriteAllBytes(DestFileName, bytes);
 
             if (IsAnimation) { FileRec.IsNeedLoadAnim = false; FileRec.IsLoadedAnim = 2;} else { FileRec.IsNeedLoadPic = false; FileRec.IsLoadedPic = 2; }
         }
@@ -1099,10 +1088,10 @@ public class AdsSystem_ManagerParse : MonoBehaviour {
             {
                 if (!String.IsNullOrEmpty(CurNameAds))
                 {
-                    int iidx = CurNameAds.IndexOf(':');
-                    if (iidx < 0) continue;
-                    string TagKey = CurNameAds.Substring(0, iidx);
-                    string TagValue = CurNameAds.Substring(iidx + 1, CurNameAds.Length - iidx - 1);
+                    int idx = CurNameAds.IndexOf(':');
+                    if (idx < 0) continue;
+                    string TagKey = CurNameAds.Substring(0, idx);
+                    string TagValue = CurNameAds.Substring(idx + 1, CurNameAds.Length - idx - 1);
 
                     if (TagKey == "INTERSTITIAL")
                     {
