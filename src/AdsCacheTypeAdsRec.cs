@@ -26,8 +26,7 @@ public class AdsCacheTypeAdsRec
 		// TOPBANNER2; shorter names are never banners.
 		if (ATypeName.Length >= 9)
 		{
-			string v = ATypeName.Substring(0, 9);
-			IsTopBanner = (v == "TOPBANNER");
+			IsTopBanner = ATypeName.Substring(0, 9) == "TOPBANNER";
 		}
 		else
 		{

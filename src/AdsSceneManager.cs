@@ -46,10 +46,10 @@ public class AdsSceneManager : MonoBehaviour
 
     public void InitSceneManager(bool ShowAds)
     {
-        StartCoroutine(InitSceneManagerCorotine(ShowAds));
+        StartCoroutine(InitSceneManagerCoroutine(ShowAds));
     }
 
-    IEnumerator InitSceneManagerCorotine(bool ShowAds)
+    IEnumerator InitSceneManagerCoroutine(bool ShowAds)
     {
         yield return new WaitForSeconds(1.0f);
 

@@ -202,25 +202,25 @@ public class AdsSystemCrossGame : AdsSystem_Base
         if (BannerPicTexture != null)
         {
             IsPauseAnim = true;
-            float BannerSpeed = 0;
+            float HideDuration = 0;
 
             if (TypeCrossSystem == AdsSystem_ManagerParse.EnumTypeFile.CrossGame)
             {
-                BannerSpeed = AdsSceneManager.DurationAnimHideCrossGameBanner;
+                HideDuration = AdsSceneManager.DurationAnimHideCrossGameBanner;
                 if (!WithAnimation)
-                    BannerSpeed = 0;
+                    HideDuration = 0;
 
                 // Вывод (очистка баннера)
-                AdsSystem_Manager.Instance.HideCrossGameBanner(BannerSpeed);
+                AdsSystem_Manager.Instance.HideCrossGameBanner(HideDuration);
             }
             if (TypeCrossSystem == AdsSystem_ManagerParse.EnumTypeFile.CrossCompany)
             {
-                BannerSpeed = AdsSceneManager.DurationAnimHideCrossCompany;
+                HideDuration = AdsSceneManager.DurationAnimHideCrossCompany;
                 if (!WithAnimation)
-                    BannerSpeed = 0;
+                    HideDuration = 0;
 
                 // Вывод (очистка баннера)
-                AdsSystem_Manager.Instance.HideCrossCompanyBanner(BannerSpeed);
+                AdsSystem_Manager.Instance.HideCrossCompanyBanner(HideDuration);
             }
         }
     }
@@ -300,26 +300,26 @@ public class AdsSystemCrossGame : AdsSystem_Base
                 if (BannerPicTexture != null) // Если уже было выведено что-либо из рекламы Cross-Game, то перед  загрузкой нового баннера - необходимо спрятать (очистить) текущий баннер с анимацией оконечной и т.д.
                 {
                     IsPauseAnim = true;
-                    float BannerSpeed = 0;
+                    float HideDuration = 0;
 
                     if (TypeCrossSystem == AdsSystem_ManagerParse.EnumTypeFile.CrossGame)
                     {
-                        BannerSpeed = AdsSceneManager.DurationAnimHideCrossGameBanner;
+                        HideDuration = AdsSceneManager.DurationAnimHideCrossGameBanner;
                         // Вывод (очистка баннера)
-                        AdsSystem_Manager.Instance.HideCrossGameBanner(BannerSpeed);
+                        AdsSystem_Manager.Instance.HideCrossGameBanner(HideDuration);
                     }
                     if (TypeCrossSystem == AdsSystem_ManagerParse.EnumTypeFile.CrossCompany)
                     {
-                        BannerSpeed = AdsSceneManager.DurationAnimHideCrossCompany;
+                        HideDuration = AdsSceneManager.DurationAnimHideCrossCompany;
                         // Вывод (очистка баннера)
-                        AdsSystem_Manager.Instance.HideCrossCompanyBanner(BannerSpeed);
+                        AdsSystem_Manager.Instance.HideCrossCompanyBanner(HideDuration);
                     }
 
                     // Задержка ожидания очистки баннера перед загрузкой нового
-                    yield return new WaitForSeconds(BannerSpeed);
+                    yield return new WaitForSeconds(HideDuration);
                 }
 
-                bool IsNeedAsk = false;
+                bool IsNeedSave = false;
                 if (ShowedStoreFileRec.IsNeedLoadPic) // Необходимо загрузка картинки
                 {
                     ShowedStoreFileRec.IsLoadedPic = 1;
@@ -328,7 +328,7 @@ public class AdsSystemCrossGame : AdsSystem_Base
                     WWW tw = new WWW(ShowedStoreFileRec.PicUrl);
                     yield return tw;
                     tw.LoadImageIntoTexture(BannerTexture);
-                    bool HasError = (tw.error == null) ? false : true;
+                    bool HasError = tw.error != null;
                     tw.Dispose(); tw = null;
 
 
@@ -342,7 +342,7 @@ public class AdsSystemCrossGame : AdsSystem_Base
                         ShowedStoreFileRec.IsNeedLoadPic = false; // Что файл с картинкой загружен
                         ShowedStoreFileRec.IsLoadedPic = 2;
 
-                        IsNeedAsk = true;
+                        IsNeedSave = true;
                     }
                     else
                     {
@@ -359,7 +359,7 @@ public class AdsSystemCrossGame : AdsSystem_Base
                     WWW tw = new WWW(ShowedStoreFileRec.AnimationUrl);
                     yield return tw;
                     tw.LoadImageIntoTexture(BannerTexture);
-                    bool HasError = (tw.error == null) ? false : true;
+                    bool HasError = tw.error != null;
                     tw.Dispose(); tw = null;
 
                     if (!HasError)
@@ -371,17 +371,17 @@ public class AdsSystemCrossGame : AdsSystem_Base
 
                         ShowedStoreFileRec.IsNeedLoadAnim = false; // Что файл с анимацией загружен
                         ShowedStoreFileRec.IsLoadedAnim = 2;
-                        IsNeedAsk = true;
+                        IsNeedSave = true;
                     }
                     else
                     {
                         ShowedStoreFileRec.IsNeedLoadAnim = true; // Что файл с анимацией надо будет повторно загрузить позже
                         ShowedStoreFileRec.IsLoadedAnim = 0;
-                        IsNeedAsk = true;
+                        IsNeedSave = true;
                     }
                 }
 
-                if (IsNeedAsk) // Если состояние загрузки изменилось - сохраняем информацию о записях
+                if (IsNeedSave) // Если состояние загрузки изменилось - сохраняем информацию о записях
                 {
                     AdsSystem_Manager.Instance.Parse.SaveAdsStoreList(TypeCrossSystem);
                 }

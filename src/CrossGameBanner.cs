@@ -2,7 +2,7 @@
  * Shows a cross-promotion banner image and plays an optional frame animation over it through a
  * timed state machine. SetBannerPic installs the textures and resets all state. Update then adds
  * frame time to AnimationTimer, and once the timer reaches LimitAnimationTimer,
- * SeNextAnimationStep moves to the next state; each Set* method resets the timer and loads the new
+ * SetNextAnimationStep moves to the next state; each Set* method resets the timer and loads the new
  * limit from ShowedStoreFileRec. The cycle runs an initial delay, an optional fade-in, one hold
  * per frame with optional fades, and then a pause before it repeats. BannerPressed reports the
  * click to the ads record and opens its store link.
@@ -73,7 +73,7 @@ public class CrossGameBanner : MonoBehaviour
                 AnimationTimer += Time.deltaTime;
                 if (AnimationTimer >= LimitAnimationTimer)
                 {
-                    SeNextAnimationStep();
+                    SetNextAnimationStep();
                 }
             }
         }
@@ -268,7 +268,7 @@ public class CrossGameBanner : MonoBehaviour
         }
     }
 
-    void SeNextAnimationStep()
+    void SetNextAnimationStep()
     {
         // Without a shown store entry the state machine stays where it is, though the timer keeps
         // counting.

@@ -11,20 +11,20 @@ public class GameSparksController: MonoBehaviour
 {
     public GameSparksSettings settings;
 
-    bool RunnignGameSpark = false;
+    bool RunningGameSpark = false;
     
     void Start()
     {
-        RunnignGameSpark = false;
+        RunningGameSpark = false;
     }
 
     // Update is called once per frame
     void Update()
     {
         // The flag limits this component to a single load coroutine; Start clears it beforehand.
-        if (!RunnignGameSpark)
+        if (!RunningGameSpark)
         {
-            RunnignGameSpark = true;
+            RunningGameSpark = true;
             StartCoroutine(StartLoadAds());
         }
     }
