@@ -184,7 +184,7 @@ public class SlotManagerScript : MonoBehaviour
 
     bool BonusGameRunning = false;
 
-    bool NeedReload_AdsSystem_Manager = false;
+    bool CrossGameBannerShown = false;
 
     AudioClip clipLevel1 = null;
 
@@ -211,7 +211,7 @@ public class SlotManagerScript : MonoBehaviour
         QtyFreeGamesPlayed = 0;
         IsCreatedWinAnimation = false;
         BonusGameRunning = false;
-        NeedReload_AdsSystem_Manager = false;
+        CrossGameBannerShown = false;
         BonusGameInstance = null;
         clipLevel1 = null;
         clipLevel2 = null;
@@ -410,7 +410,7 @@ public class SlotManagerScript : MonoBehaviour
         WinReel = -1;
         WinLine = -1;
         IsCreatedWinAnimation = false;
-        NeedReload_AdsSystem_Manager = false;
+        CrossGameBannerShown = false;
 
         if (AutoSpinMode == false)
         {
@@ -645,8 +645,8 @@ public class SlotManagerScript : MonoBehaviour
         ClearList(BackSymbolList);
         slot.refs.wins.pauseWins();
 
-        slot.refs.credits.betPerLine = 10;
-        slot.refs.credits.betPerLineIndex = 9;
+        slot.refs.credits.betPerLine = SlotCredits.MaxBetPerLine;
+        slot.refs.credits.betPerLineIndex = SlotCredits.MaxBetPerLine - 1;
 
         slot.refs.credits.linesPlayed = 243;
 
@@ -871,7 +871,6 @@ public class SlotManagerScript : MonoBehaviour
         IsCreatedWinAnimation = false;
 
 
-        int count = 0;
         for (int i = 0; i < win.symbols.Count; i++)
         {
             GameObject symbol = win.symbols[i];
@@ -935,8 +934,7 @@ public class SlotManagerScript : MonoBehaviour
 
         }
 
-        int paid = 0;
-        paid = win.paid;
+        int paid = win.paid;
         if (WinSymbolIndex != -1)
         {
             paid = paid * 2;
@@ -952,9 +950,9 @@ public class SlotManagerScript : MonoBehaviour
     void OnLineWinDisplayed(SlotWinData win, bool isFirstLoop)
     {
 
-        if (NeedReload_AdsSystem_Manager == false)
+        if (CrossGameBannerShown == false)
         {
-            NeedReload_AdsSystem_Manager = true;
+            CrossGameBannerShown = true;
 
             if (AdsSystem_Manager.Instance != null)
             {
@@ -1047,10 +1045,7 @@ public class SlotManagerScript : MonoBehaviour
             slot.refs.lines.displayOneLine(win.lineNumber);
         }
         ClearList(LineBackList);
-        int paid = 0;
-        paid = win.paid;
-        int paidfinal = 0;
-        paidfinal = paid;
+        int paidfinal = win.paid;
 
         if (WinSymbolIndex != -1)
         {
@@ -1124,7 +1119,7 @@ public class SlotManagerScript : MonoBehaviour
         slot.refs.lines.hideLines();
     }
 
-    void OnReelLand(int reelIndex)
+    void OnReelLand(int reelNumber)
     {
         if (WinSymbolIndex != -1)
         {
@@ -1133,8 +1128,8 @@ public class SlotManagerScript : MonoBehaviour
 
         bool IsFindScatterOnReel = false;
 
-        SlotReel reel = slot.reels[reelIndex - 1];
-        for(int i = 2; i < 5; i ++)
+        SlotReel reel = slot.reels[reelNumber - 1];
+        for(int i = Slot.FirstRowInView; i <= Slot.LastRowInView; i ++)
         {
             GameObject symbol = reel.symbols[i];
             SlotSymbol slotSymbol = symbol.GetComponent<SlotSymbol>();
@@ -1147,7 +1142,7 @@ public class SlotManagerScript : MonoBehaviour
             }
         }
 
-        int CheckReelCount = 5 - reelIndex;
+        int CheckReelCount = Slot.ReelCount - reelNumber;
         int CheckScatterCount = 3 - (QtyScatterWin + 1);
 
         if (IsFindScatterOnReel == true && (CheckReelCount - CheckScatterCount >= 0))
@@ -1280,7 +1275,7 @@ public class SlotManagerScript : MonoBehaviour
 
             slot.refs.credits.linesPlayed = slot.lines.Count;
             slot.refs.credits.betPerLine = 1;
-            Credits = (int)START_QTY_MONEY;
+            Credits = START_QTY_MONEY;
             SaveCredits();
         }
 
@@ -1309,17 +1304,17 @@ public class SlotManagerScript : MonoBehaviour
         }
 
 
-        MiniGame2xMultipleScript gamefinished = ShowedMiniGame.GetComponent<MiniGame2xMultipleScript>();
-        if (gamefinished != null)
+        MiniGame2xMultipleScript doubleUpGame = ShowedMiniGame.GetComponent<MiniGame2xMultipleScript>();
+        if (doubleUpGame != null)
         {
-            Credits = Credits + gamefinished.Bonus;
+            Credits = Credits + doubleUpGame.Bonus;
             LastWin = 0;
             if (WinSymbolIndex != -1)
             {
-                FeatureWin += gamefinished.Bonus;
+                FeatureWin += doubleUpGame.Bonus;
             }
 
-            if (gamefinished.Bonus != 0)
+            if (doubleUpGame.Bonus != 0)
             {
                 PlayAudioClipShot(SoundMoney);
             }
@@ -2086,16 +2081,16 @@ public class SlotManagerScript : MonoBehaviour
 
 
 
-        for (int reelIndex = 0; reelIndex < 5; reelIndex++)
+        for (int reelIndex = 0; reelIndex < Slot.ReelCount; reelIndex++)
         {
             SlotReel reel = slot.reels[reelIndex];
-            for (int i = 2; i < 5; i++)
+            for (int i = Slot.FirstRowInView; i <= Slot.LastRowInView; i++)
             {
                 GameObject symbol = reel.symbols[i];
                 if (symbol == CheckSymbol)
                 {
                     WinReel = reelIndex;
-                    WinLine = i - 2;
+                    WinLine = i - Slot.FirstRowInView;
                     break;
                 }
             }
@@ -2178,27 +2173,24 @@ public class SlotManagerScript : MonoBehaviour
     void BuildLines()
     {
         slot.lines.Clear();
-        if (true)
+        for (int rowOnReel1 = Slot.FirstRowInView; rowOnReel1 <= Slot.LastRowInView; rowOnReel1++)
         {
-            for (int reel1 = 2; reel1 <= 4; reel1++)
+            for (int rowOnReel2 = Slot.FirstRowInView; rowOnReel2 <= Slot.LastRowInView; rowOnReel2++)
             {
-                for (int reel2 = 2; reel2 <= 4; reel2++)
+                for (int rowOnReel3 = Slot.FirstRowInView; rowOnReel3 <= Slot.LastRowInView; rowOnReel3++)
                 {
-                    for (int reel3 = 2; reel3 <= 4; reel3++)
+                    for (int rowOnReel4 = Slot.FirstRowInView; rowOnReel4 <= Slot.LastRowInView; rowOnReel4++)
                     {
-                        for (int reel4 = 2; reel4 <= 4; reel4++)
+                        for (int rowOnReel5 = Slot.FirstRowInView; rowOnReel5 <= Slot.LastRowInView; rowOnReel5++)
                         {
-                            for (int reel5 = 2; reel5 <= 4; reel5++)
-                            {
-                                LinesWrapper lineWrapper = new LinesWrapper();
-                                lineWrapper.positions = new List<int>();
-                                lineWrapper.positions.Add(reel1);
-                                lineWrapper.positions.Add(reel2);
-                                lineWrapper.positions.Add(reel3);
-                                lineWrapper.positions.Add(reel4);
-                                lineWrapper.positions.Add(reel5);
-                                slot.lines.Add(lineWrapper);
-                            }
+                            LinesWrapper lineWrapper = new LinesWrapper();
+                            lineWrapper.positions = new List<int>();
+                            lineWrapper.positions.Add(rowOnReel1);
+                            lineWrapper.positions.Add(rowOnReel2);
+                            lineWrapper.positions.Add(rowOnReel3);
+                            lineWrapper.positions.Add(rowOnReel4);
+                            lineWrapper.positions.Add(rowOnReel5);
+                            slot.lines.Add(lineWrapper);
                         }
                     }
                 }
