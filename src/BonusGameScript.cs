@@ -112,7 +112,7 @@ public class BonusGameScript : MonoBehaviour
                 OneCellInstance.transform.SetParent(SpawnCellRoot.transform);
                 // Centers the grid on the root with 1.15-unit spacing: index 0 lands at -1.725 and
                 // index 3 at 1.725 on each axis.
-                OneCellInstance.transform.localPosition = new Vector3(((float)i - 1.5f) * 1.15f, ((float)j - 1.5f) * 1.15f, 0.0f);
+                OneCellInstance.transform.localPosition = new Vector3((i - 1.5f) * 1.15f, (j - 1.5f) * 1.15f, 0.0f);
                 OneCellInstance.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 
                 BonusOneCellScript OneCellScript = OneCellInstance.GetComponent<BonusOneCellScript>();

@@ -11,14 +11,14 @@ public class BonusWinScript : MonoBehaviour {
     public GameObject TotalWinText;
 
     /// <summary>
-    /// TotalWin arrives already computed as Mutiple × TotalBet; no arithmetic happens here.
+    /// TotalWin arrives already computed as Multiple × TotalBet; no arithmetic happens here.
     /// </summary>
-    public void SetTexts(int Mutiple, int TotalBet, int TotalWin)
+    public void SetTexts(int Multiple, int TotalBet, int TotalWin)
     {
         if (MultipleText != null)
         {
             MultipleText.GetComponent<Renderer>().sortingOrder = 142;
-            MultipleText.GetComponent<TextMesh>().text = Mutiple.ToString();
+            MultipleText.GetComponent<TextMesh>().text = Multiple.ToString();
         }
 
         if (TotalBetText != null)

@@ -26,16 +26,16 @@ public class WimFrameSmallScript : MonoBehaviour
 	{
 		if(ScoreText != null)
 		{
-			var name=ScoreText.GetComponent<TextMesh>();
-			name.text=Value;
+			var textMesh=ScoreText.GetComponent<TextMesh>();
+			textMesh.text=Value;
 		}
 	}
 	public void SetFontSize(int FontSize)
 	{
 		if(ScoreText != null)
 		{
-			var name=ScoreText.GetComponent<TextMesh>();
-			name.fontSize=FontSize;
+			var textMesh=ScoreText.GetComponent<TextMesh>();
+			textMesh.fontSize=FontSize;
 		}
 	}
 }
