@@ -1,6 +1,6 @@
 /*
  * Stand-in for the GameSparks backend SDK (not rebuilt), written from the project's callers
- * (AdsSystem_ManagerParse, GameSparksController, iControlledTimer). Requests answer on a later frame
+ * (AdsSystem_ManagerParse, GameSparksController, IControlledTimer). Requests answer on a later frame
  * from the JSON file named by GAMESPARKS_DATA:
  *   {"properties": {shortCode: {...}}, "downloadables": {shortCode: url}}
  * A missing file or short code answers with HasErrors.
